@@ -41,7 +41,7 @@ namespace Lib.Common.FourierTransformation.Cogging
 			}
 			FourierResult_FFT fourierResult_FFT = AnalyzeFourier(
 				dataPoints.Select(p => p.Y).ToArray(),
-				frequenziesToAnalyze.Max(),
+				frequenziesToAnalyze.Max() + 1,
 				rhoPeriods,
 				dataPoints.Select(p=>p.X).ToArray());
 			// now convert harmonics to general interface format
