@@ -47,6 +47,15 @@ namespace Lib.Common.Tests
 
             points.Reverse();
             Assert.Equal(2, analyzer.Analyze(points, new List<int> { 3 }, 2, 360).Harmonics[0].Magnitude, 0.02);
+
+            // every 10° from -180° to 180°: the positions pass zero between -10° and 10°, in either direction
+            List<IDataPoint> coarse = Enumerable.Range(-18, 37).Select(i => (IDataPoint)new DataPoint(i * 10, 1 + 2 * Math.Sin((3 * i * 10 + 30) * Math.PI / 180))).ToList();
+            for (int pass = 0; pass < 2; pass++, coarse.Reverse())
+            {
+                harmonics = analyzer.Analyze(coarse, new List<int> { 0, 3 }, 1, 360).Harmonics;
+                Assert.Equal(1, harmonics[0].Magnitude, 1e-9);
+                Assert.Equal(30, harmonics[1].Phase_Deg, 1e-9);
+            }
         }
 
         [Fact]

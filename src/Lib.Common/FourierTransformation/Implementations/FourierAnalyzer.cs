@@ -72,13 +72,14 @@ namespace Lib.Common.FourierTransformation.Implementations
 				double rot_pos1 = dataPoints[i].X > 0 ? dataPoints[i].X : dataPoints[i].X + periodsLength; // make all rho positions positive
 				double rot_pos2 = dataPoints[i + 1].X > 0 ? dataPoints[i + 1].X : dataPoints[i + 1].X + periodsLength; // make all rho positions positive
 				double delta_X = rotatingsRight ? rot_pos2 - rot_pos1 : rot_pos1 - rot_pos2;
-				if (delta_X < 0)
+				if (delta_X < 0 && Math.Abs(delta_X) <= periodsLength * 0.8)
 				{
 					continue; // do not consider backward movements in this approach (also rotating to left is not reasonable here)
 				}
-				else if (Math.Abs(delta_X) > periodsLength * 0.8)
+				else if (delta_X < 0)
 				{
 					delta_X += periodsLength; // smooth -> while passing over zero we must assume a complete turn
+					rot_pos2 += rotatingsRight ? periodsLength : -periodsLength; // continue behind zero, so the center lies between both points
 				}
 				double xc = (rot_pos2 + rot_pos1) / 2;
 				double ydelta = delta_X * (dataPoints[i].Y + dataPoints[i + 1].Y) / 2; // sum of values between two points
