@@ -12,9 +12,11 @@ namespace Lib.Common.Tests
 {
     public class FourierTransformationTests
     {
-        // 1 + 2·sin(3x° + 30°) at x = i mod 360, two periods and the closing point
-        private static List<IDataPoint> DegreePoints() => Enumerable.Range(0, 721)
-            .Select(i => (IDataPoint)new DataPoint(i % 360, 1 + 2 * Math.Sin((3 * (i % 360) + 30) * Math.PI / 180))).ToList();
+        // 1 + 2·sin(3x° + 30°) at x
+        private static IDataPoint DegreePoint(double x) => new DataPoint(x, 1 + 2 * Math.Sin((3 * x + 30) * Math.PI / 180));
+
+        // x = i mod 360, two periods and the closing point
+        private static List<IDataPoint> DegreePoints() => Enumerable.Range(0, 721).Select(i => DegreePoint(i % 360)).ToList();
 
         // the angle Old_FourierAnalyzer.AnalyzeFourier makes of a rho value in 16-bit units
         private static double RhoAngle(double rho) => ((rho > 0 ? rho : rho + 65536) * Math.PI * 2) / 65536;
@@ -49,7 +51,7 @@ namespace Lib.Common.Tests
             Assert.Equal(2, analyzer.Analyze(points, new List<int> { 3 }, 2, 360).Harmonics[0].Magnitude, 0.02);
 
             // every 10° from -180° to 180°: the positions pass zero between -10° and 10°, in either direction
-            List<IDataPoint> coarse = Enumerable.Range(-18, 37).Select(i => (IDataPoint)new DataPoint(i * 10, 1 + 2 * Math.Sin((3 * i * 10 + 30) * Math.PI / 180))).ToList();
+            List<IDataPoint> coarse = Enumerable.Range(-18, 37).Select(i => DegreePoint(i * 10)).ToList();
             for (int pass = 0; pass < 2; pass++, coarse.Reverse())
             {
                 harmonics = analyzer.Analyze(coarse, new List<int> { 0, 3 }, 1, 360).Harmonics;
